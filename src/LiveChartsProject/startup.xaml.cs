@@ -1,0 +1,69 @@
+using System;
+using System.IO;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Documents;
+using System.Windows;
+
+namespace LiveChartsProject {
+    /// <summary>
+    /// Interaction logic for startup.xaml
+    /// </summary>
+    public partial class startupTEXT : UserControl {
+        /// <summary>
+        /// Registration is required; addText does nothing until this constructor has run.
+        /// </summary>
+        public startupTEXT() {
+            InitializeComponent();
+            globals.SET_startupTEXT_Instance(this);
+        }
+
+        /// <summary>
+        /// Box contents as of the last ordinary line. A "% done" line is shown after this snapshot
+        /// but never added to it.
+        /// </summary>
+        private static string textRange { get; set; }
+        static public int addText(char[] STUPTEXT, int lineLength) {
+
+            if ((object)globals.startupTEXT_Instance == null) { return 1; } // kills this function if the control hasn't been initialized. 
+            var STRT = globals.startupTEXT_Instance;
+
+
+            var inputToString = new string(STUPTEXT);
+
+            // The directory comes from the process, not from the text of the line.
+            if (inputToString.Contains("Working directory:")) {
+                string workingDir = Directory.GetCurrentDirectory();
+                globals.dataStore.workingDir = workingDir;
+            }
+
+            // Progress lines replace the previous progress line: the box is rebuilt from the
+            // snapshot plus this line. Repeated percentages therefore overwrite each other instead
+            // of piling up.
+            if (inputToString.Contains("% done")) {
+                STRT.Dispatcher.Invoke(() => {
+                    
+                    STRT.startupText_richTextBox.Document.Blocks.Clear();
+
+                   STRT.startupText_richTextBox.AppendText(textRange);
+                   STRT.startupText_richTextBox.AppendText(inputToString.Trim());
+                   STRT.startupText_richTextBox.ScrollToEnd();
+                });
+            }
+            else {
+                STRT.Dispatcher.Invoke(() => {
+                    STRT.startupText_richTextBox.AppendText(inputToString.Trim());
+                STRT.startupText_richTextBox.AppendText("\n");
+                STRT.startupText_richTextBox.ScrollToEnd();
+
+                    // The snapshot is refreshed only after ordinary lines.
+                    TextRange text = new TextRange(STRT.startupText_richTextBox.Document.ContentStart, STRT.startupText_richTextBox.Document.ContentEnd);
+                    textRange = text.Text;
+                });
+            }
+
+            return 0;
+        }
+    }
+}

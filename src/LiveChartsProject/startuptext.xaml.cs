@@ -1,0 +1,76 @@
+using System.Windows.Controls;
+using System.Windows.Documents;
+
+namespace LiveChartsProject
+{
+
+    public partial class startupTEXT : UserControl
+    {
+
+        public startupTEXT()
+        {
+            InitializeComponent();
+            globals.SET_startupTEXT_Instance(this);
+        }
+
+        static string textRange { get; set; }
+        /// <summary>
+        /// Returns 1 when the control is not yet registered, so early log lines are dropped rather
+        /// than queued; 0 otherwise.
+        /// </summary>
+        public static int addText(char[] STUPTEXT, int lineLength)
+        {
+            if (globals.startupTEXT_Instance == null) {
+                return 1; // execution should come here if DEBUG option is on, but the main window is still starting up
+            }
+
+            startupTEXT STRT = globals.startupTEXT_Instance;
+
+
+            string inputToString = new string(STUPTEXT);
+
+            if (inputToString.Contains("Working directory:"))
+            {
+                // The path recorded is this process's current directory, not text parsed from the
+                // line.
+                var path = System.IO.Directory.GetCurrentDirectory();
+                globals.dataStore.workingDir = path;
+            }
+            
+
+
+
+
+            // Progress lines replace the previous progress line: the box is rebuilt from the text
+            // saved after the last ordinary line, then the new line is appended without a newline.
+            if (inputToString.Contains("% done")) {
+                STRT.Dispatcher.Invoke(new System.Action(() => {
+                    STRT.startupText_richTextBox.Document.Blocks.Clear();
+                    STRT.startupText_richTextBox.AppendText(textRange);
+                    STRT.startupText_richTextBox.AppendText(inputToString.Trim());
+                    STRT.startupText_richTextBox.ScrollToEnd();
+                }));
+                
+            } else {
+                STRT.Dispatcher.Invoke(new System.Action(() => {
+                    STRT.startupText_richTextBox.AppendText(inputToString.Trim());
+                    STRT.startupText_richTextBox.AppendText("\n");
+                    STRT.startupText_richTextBox.ScrollToEnd();
+
+                    // Snapshot of the full text so the next progress line can restore it.
+                    TextRange tr = new TextRange(STRT.startupText_richTextBox.Document.ContentStart, STRT.startupText_richTextBox.Document.ContentEnd);
+                    textRange = tr.Text;
+                }));
+            }
+
+
+
+
+
+            return 0;
+        }
+
+
+
+    }
+}

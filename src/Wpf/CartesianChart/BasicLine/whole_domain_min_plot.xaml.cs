@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Controls;
+using System.Windows;
+using LiveCharts.Wpf;
+using LiveCharts;
+using System.Threading.Tasks;
+using LiveChartsProject;
+using abstractionsNamespace;
+
+namespace Wpf.CartesianChart.BasicLine
+{
+    /// <summary>
+    /// Interaction logic for whole_domain_min_plot.xaml
+    /// </summary>
+    public partial class whole_domain_min_plot : UserControl
+    {
+        public SeriesCollection SeriesCollection { get; set; }
+        public AxesCollection AxisYCollection { get; set; }
+
+
+        public whole_domain_min_plot()
+        {
+            InitializeComponent();
+
+            // The "low" tag picks the multi-axis setup for this panel and is passed again when the
+            // chart is built.
+            Abstractions.initalizationExtrasMultiY(this, "low");
+            globals.SET_whole_domain_min_plotInstance(this);
+            // Key that selects the domain minimum data for both the plot and the table.
+            String VALUE = "Low";
+            List<Abstractions.dataGrid> data_store = new List<Abstractions.dataGrid>();
+
+            // Workaround to avoid Window being frozen due to DataGrid information refreshing. Data Grid information refreshed on seperate thread.
+            Task OLD_async_updating_dataGrbataGridCharidChart = Task.Run(async () =>
+            {
+                // Maths plots
+                Abstractions.addMultiAxisChart(this, SeriesCollection, AxisYCollection, "low");
+
+                // Runs until endReached reports true; an exception is logged and the loop goes on,
+                // so the task only ends when the simulation does.
+                while (true)
+                {
+                    try
+                    {
+                        //Get current plot data on wake
+                        Abstractions.plotsGeneral( this, VALUE, this.SeriesCollection);
+
+                        // AND appear on the window.
+                        if (globals.getCurrentSweep() > 0)
+                        {
+                            // The table is only filled once a sweep has started, and ItemsSource
+                            // is set through the main window's dispatcher because the grid is a UI
+                            // element.
+                            await globals.Window1_instance.Dispatcher.InvokeAsync(async () =>
+                            {
+                                // show performance plots as a table
+                                 dataGridChart.ItemsSource = await Abstractions.addValuesToDataGrid(VALUE, dataGridChart);
+                            });
+                        }
+
+                        // get out if simulation has run to the end
+                        if (globals.endReached()) break;
+                    }
+                    catch (Exception e)
+                    {
+                        string text = "try/catch at " + "whole_domain_min_plot.xaml.cs" + Environment.NewLine;
+                        text += Abstractions.ExceptionDetails(e);
+                        Abstractions.DEBUG_writeFile(text);
+                    }
+                }
+            });
+        }
+
+        /// <summary>
+        /// Mode 1 is mouse enter, 2 leave, 3 chart double click and 0 the pin button, the same
+        /// codes the residual panel uses.
+        /// </summary>
+        private void gridToUpdate_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
+        {
+            Abstractions.mouseEvents(this, 1);
+
+        }
+
+        private void gridToUpdate_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
+        { 
+            Abstractions.mouseEvents(this, 2);
+
+        }
+
+        public void cartesian_chart_lvc_MouseDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            Abstractions.mouseEvents(this, 3);
+        }
+
+        private void pinButton_Click(object sender, RoutedEventArgs e)
+        {
+            Abstractions.mouseEvents(this, 0);
+        }
+
+        private void CartesianChart_DataClick(object sender, ChartPoint chartPoint)
+        {
+             Abstractions.updateLinesOnClick(sender, chartPoint, null);
+        }
+        private void Chart_MouseUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            Abstractions.updateLinesOnClick(sender, null, e);
+        }
+    }
+}
