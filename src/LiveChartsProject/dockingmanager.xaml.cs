@@ -1,4 +1,3 @@
-using AvalonDock.Controls;
 using AvalonDock.Layout;
 using LiveCharts;
 using System.Windows;

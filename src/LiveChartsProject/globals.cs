@@ -8,7 +8,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Wpf.CartesianChart.ColumnsWithErrorBars;
 using LiveCharts.Wpf;
 using Wpf.CartesianChart.BasicLine;
 

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Ribbon;
 using System.Windows.Documents;
 using System.Windows.Interop;
-using Wpf.CartesianChart.ColumnsWithErrorBars;
 
 
 namespace LiveChartsProject {

@@ -249,12 +249,12 @@ namespace LiveChartsProject
         {
             dockingManager thisInst = LiveChartsProject.globals.dockingManager_instance;
 
-            thisInst.spot_plot_ContentCtrl.Content = new LiveChartsProject.Wpf.CartesianChart.BasicLine.spot_plot();
-            thisInst.whole_domain_max_plot_ContentCtrl.Content = new LiveChartsProject.Wpf.CartesianChart.BasicLine.whole_domain_max_plot();
-            thisInst.whole_domain_min_plot_ContentCtrl.Content = new LiveChartsProject.Wpf.CartesianChart.BasicLine.whole_domain_min_plot();
-            thisInst.residual_plot_ContentCtrl.Content = new LiveChartsProject.Wpf.CartesianChart.BasicLine.residual_plot();
-            thisInst.max_plot_ContentCtrl.Content = new LiveChartsProject.Wpf.CartesianChart.BasicLine.max_plot();
-            thisInst.netSources_plot_ContentCtrl.Content = new LiveChartsProject.Wpf.CartesianChart.BasicLine.netSources_plot();
+            thisInst.spot_plot_ContentCtrl.Content = new Wpf.CartesianChart.BasicLine.spot_plot();
+            thisInst.whole_domain_max_plot_ContentCtrl.Content = new Wpf.CartesianChart.BasicLine.whole_domain_max_plot();
+            thisInst.whole_domain_min_plot_ContentCtrl.Content = new Wpf.CartesianChart.BasicLine.whole_domain_min_plot();
+            thisInst.residual_plot_ContentCtrl.Content = new Wpf.CartesianChart.BasicLine.residual_plot();
+            thisInst.max_plot_ContentCtrl.Content = new Wpf.CartesianChart.BasicLine.max_plot();
+            thisInst.netSources_plot_ContentCtrl.Content = new Wpf.CartesianChart.BasicLine.netSources_plot();
 
             // The list is rebuilt from the globals after the new plot contents are created, so it
             // must stay after those assignments. Any loop over it also depends on that.

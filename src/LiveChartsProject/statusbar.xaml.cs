@@ -177,7 +177,7 @@ namespace LiveChartsProject
         /// <summary>
         /// Filled on a pool thread after the chart panels exist; null until then.
         /// </summary>
-        public static List<object> plotInstanceList;
+        public static List<dynamic> plotInstanceList;
 
         #region Windows Title Text Manager
 
@@ -311,7 +311,7 @@ namespace LiveChartsProject
                 });
 
                 // Built after the Invoke returns, so it follows panel creation.
-                plotInstanceList = new List<object>
+                plotInstanceList = new List<dynamic>
                 {
                     globals.spot_plotInstance,
                     globals.residual_plotInstance,

@@ -13,7 +13,7 @@ namespace abstractionsNamespace
     //#################################################
     public partial class Abstractions : System.Windows.Controls.UserControl
     {
-        public static async Task updateDataGrid(dynamic plot_instance, List<dataGrid> data)
+        internal static async Task updateDataGrid(dynamic plot_instance, List<dataGrid> data)
         {
             try
             {

@@ -14,7 +14,7 @@ namespace abstractionsNamespace
         /// Appends, on the chart's UI thread, the stored readings for VALUE that each series is
         /// still missing. Failures are logged rather than thrown.
         /// </summary>
-        private async Task addToChart(dynamic plot_instance, string VALUE, LiveCharts.SeriesCollection seriesCollection)
+        private static async Task addToChart(dynamic plot_instance, string VALUE, LiveCharts.SeriesCollection seriesCollection)
         {
             int chartLen = 0, diff = 0;
             try

@@ -22,8 +22,6 @@ using AvalonDock.Layout;
 
 using LiveCharts;
 using LiveCharts.Wpf;
-using LiveCharts.Charts;
-using LiveCharts.Defaults;
 using LiveCharts.Configurations;
 
 using LiveChartsProject;

@@ -1,6 +1,5 @@
 using LiveChartsProject;
 using LiveCharts;
-using LiveCharts.Defaults;
 using LiveCharts.Wpf;
 using LiveCharts.Geared;
 using System;

@@ -1,12 +1,8 @@
 using System;
 using LiveCharts;
 using LiveCharts.Wpf;
-using LiveCharts.Charts;
 using LiveCharts.Configurations;
-using LiveCharts.Definitions.Geometry;
 using LiveCharts.Definitions.Series;
-using LiveCharts.Dtos;
-using LiveCharts.Defaults;
 using LiveCharts.Events;
 using System.Runtime.CompilerServices;
 

@@ -1,6 +1,4 @@
 using System;
-using Xceed.Wpf.AvalonDock.Layout.Serialization;
-using Xceed.Wpf.AvalonDock.Layout;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Windows;
@@ -9,7 +7,7 @@ namespace abstractionsNamespace
 {
     public partial class Abstractions : System.Windows.Controls.UserControl
     {
-        public class Layout
+        public partial class Layout
         {
             // Names used for Controls using AvalonDock
             public static class ContainerNames

@@ -12,6 +12,15 @@ namespace abstractionsNamespace
     {
         private sealed partial class ChartCaptureScope
         {
+            private readonly dynamic this_Pointer;
+            private readonly int special;
+
+            internal ChartCaptureScope(dynamic this_Pointer, int special)
+            {
+                this.this_Pointer = this_Pointer;
+                this.special = special;
+            }
+
             /// <summary>
             /// Renders the chart with its data rows, the progress bar and the status bar into one
             /// stacked PNG, then restores the layout sizes it changed.

@@ -135,9 +135,7 @@ namespace abstractionsNamespace
                     }
                 });
 
-                scroll2Top();
-                // A fixed 100 ms wait on the calling thread gives the scroll time to settle.
-                // screenShotAll polls the scrolling flag instead.
+                // A fixed 100 ms wait on the calling thread gives the selected tab time to settle.
                 Thread.Sleep(100);
             }
 
@@ -158,28 +156,8 @@ namespace abstractionsNamespace
                 return true; // super fast! :D
             }
 
-            this_Pointer.Dispatcher.Invoke(new Action(delegate
-            {
-                string filepath = "tmp/tmp.png";
-
-                if (dockingManager_instance.screenShotSaveExpand_isExpanded == false)
-                {
-                    // leave default
-                }
-                else
-                {
-                    // change directory and file name, keep PNG extension
-                    int camVal = matchingLayout.ContentId == "gpath_plot_layout" || matchingLayout.ContentId == "cdf_plot_layout" ? index_camPos : 0;
-                    filepath = $"src/BestSpot_{min_max[index_min_max_3D]}_{names_3D[camVal]}_{GenerateDateTimeString()}.png";
-                }
-
-                // The content is called by reflection, so its type must expose a public
-                // perfectScreenShot taking one string path.
-                matchingLayout.Content.GetType().GetMethod("perfectScreenShot").Invoke(matchingLayout.Content,
-                    new object[] { filepath });
-            }
-            ));
-            // Invoke is synchronous, so the button is re-enabled only after perfectScreenShot has
+            this_Pointer.Dispatcher.Invoke(new Action(() => new ChartCaptureScope(this_Pointer, special).CaptureAndSave()));
+            // Invoke is synchronous, so the button is re-enabled only after the capture has
             // returned.
             ribbon_instance.Dispatcher.Invoke(new Action(delegate { ribbon_instance.screenShotButton.IsEnabled = true; }));
             if (wasPaused == false)
@@ -202,12 +180,6 @@ namespace abstractionsNamespace
 
             bool wasPaused = earthIsPaused;
             csTogglePause();
-
-            // The bees checkbox is locked for the whole batch and re-enabled after the view
-            // resumes.
-            beesCheckbox_instance.Dispatcher.Invoke(new Action(delegate {
-                beesCheckbox_instance.IsEnabled = false;
-            }));
 
             ribbon_instance.Dispatcher.Invoke(() =>
             {
@@ -251,53 +223,9 @@ namespace abstractionsNamespace
                                                          // gets caught and passes - no harm no foul. but still concerning
                         }
                     });
-
-                    scroll2Top();
-                    // Blocks the calling thread, checking every 10 ms, until the docking manager
-                    // reports scrolling finished. The capture then sees the tab at its top.
-                    while (dockingManager_instance.scrolling == true)
-                    {
-                        Thread.Sleep(10);
-                    }
                 }
 
-                // This is a copy so the delegate can advance its own count without touching
-                // tabCounter. For example, the third visited tab writes tmp/tmp2.png.
-                int generalTabCounter = tabCounter;
-                dockingManager_instance.Dispatcher.Invoke(new Action(delegate
-                {
-                    string filepath = $"tmp/tmp{generalTabCounter}.png";
-
-                    if (dockingManager_instance.screenShotSaveExpand_isExpanded == false)
-                    {
-                        // leave default
-                    }
-                    else
-                    {
-                        // change directory and file name, keep PNG extension
-                        int camVal = ((string) matchingLayout.ContentId).Contains("gpath_plot_layout") || ((string)matchingLayout.ContentId).Contains("cdf_plot_layout") ? index_camPos : 0;
-                        try
-                        {
-                            // The expanded mode first saves a shot named with the min/max label.
-                            // It then switches the path to a "3D" name for the second capture
-                            // below.
-                            filepath = $"src/BestSpot_{min_max[index_min_max_3D]}_{names_3D[camVal]}_{GenerateDateTimeString()}.png";
-                            matchingLayout.Content.GetType().GetMethod("perfectScreenShot").Invoke(matchingLayout.Content,
-                            new object[] { filepath });
-                            generalTabCounter += 1;
-                            filepath = $"src/BestSpot_3D_{names_3D[camVal]}_{GenerateDateTimeString()}.png";
-                        } catch (Exception e)
-                        {
-                            // If the first capture throws, the path falls back to the min/max
-                            // name, so that one capture is retried below.
-                            filepath = $"src/BestSpot_{min_max[index_min_max_3D]}_{names_3D[camVal]}_{GenerateDateTimeString()}.png";
-                        }
-                    }
-
-                    matchingLayout.Content.GetType().GetMethod("perfectScreenShot").Invoke(matchingLayout.Content,
-                        new object[] { filepath });
-                }
-                ));
+                dockingManager_instance.Dispatcher.Invoke(new Action(() => new ChartCaptureScope(this_Pointer, special).CaptureAndSave()));
                 // Counts every tab visited, whether or not a file was written for it.
                 tabCounter += 1;
             }
@@ -306,10 +234,6 @@ namespace abstractionsNamespace
             {
                 csToggleResume();
             }
-
-            beesCheckbox_instance.Dispatcher.Invoke(new Action(delegate {
-                beesCheckbox_instance.IsEnabled = true;
-            }));
 
             return tabCounter;
         }

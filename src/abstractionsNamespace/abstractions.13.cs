@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using LiveChartsProject;
-using Xceed.Wpf.AvalonDock.Controls;
 using System.Runtime.CompilerServices;
 using Microsoft.CSharp.RuntimeBinder;
 using System.Threading.Tasks;

@@ -4,7 +4,6 @@ using System;
 using System.Windows;
 using System.Windows.Media;
 using LiveCharts.Events;
-using LiveCharts.Defaults;
 
 namespace abstractionsNamespace
 {

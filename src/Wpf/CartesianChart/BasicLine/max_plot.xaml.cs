@@ -1,13 +1,7 @@
 using abstractionsNamespace;
 using LiveCharts;
 using LiveCharts.Configurations;
-using LiveCharts.Defaults;
-using LiveCharts.Dtos;
-using LiveCharts.Helpers;
 using LiveCharts.Wpf;
-using LiveData;
-using LiveDataPlugin;
-using plotSettings;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

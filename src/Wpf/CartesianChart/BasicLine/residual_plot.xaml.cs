@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 using System.Windows;
 using LiveCharts;
-using LiveCharts.Defaults;
 using LiveCharts.Geared;
 using System.Threading.Tasks;
 using LiveChartsProject;

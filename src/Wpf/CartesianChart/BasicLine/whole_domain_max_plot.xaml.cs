@@ -1,6 +1,5 @@
 using abstractionsNamespace;
 using LiveCharts;
-using LiveCharts.Charts;
 using LiveCharts.Definitions.Series;
 using LiveCharts.Geared;
 using LiveCharts.Wpf;

@@ -23,9 +23,7 @@ namespace Wpf.CartesianChart.BasicLine
         {
             InitializeComponent();
 
-            // The "low" tag picks the multi-axis setup for this panel and is passed again when the
-            // chart is built.
-            Abstractions.initalizationExtrasMultiY(this, "low");
+            Abstractions.initalizationExtrasMultiY(this);
             globals.SET_whole_domain_min_plotInstance(this);
             // Key that selects the domain minimum data for both the plot and the table.
             String VALUE = "Low";
@@ -35,7 +33,7 @@ namespace Wpf.CartesianChart.BasicLine
             Task OLD_async_updating_dataGrbataGridCharidChart = Task.Run(async () =>
             {
                 // Maths plots
-                Abstractions.addMultiAxisChart(this, SeriesCollection, AxisYCollection, "low");
+                Abstractions.addMultiAxisChart(this, SeriesCollection, AxisYCollection);
 
                 // Runs until endReached reports true; an exception is logged and the loop goes on,
                 // so the task only ends when the simulation does.
