@@ -112,7 +112,7 @@ namespace LiveChartsProject {
                     if (value != istep_backingStore) {
                         istepChange_event?.Invoke();
                         istep_backingStore = value;
-                        // Stores getCurrentSweep(), which is 0 or 1 here, not the sweep count.
+                        // The sweep count before this sweep's values are appended.
                         sweeepAtLastistepChange = getCurrentSweep();
                     }
                 }
@@ -304,12 +304,13 @@ namespace LiveChartsProject {
             });
         }
         /// <summary>
-        /// Returns 1 once dataStoreConstructor has built sortedValues, otherwise 0.
+        /// The number of sweeps recorded, read from the length of the "P1" series of "Value"; 0
+        /// before dataStoreConstructor has built sortedValues.
         /// </summary>
         public static int getCurrentSweep() {
 
             if (dataStore.sortedValues == null) return 0;
-            else return 1;
+            return dataStore.sortedValues["Value"]["P1"].Count();
 
         }
 

@@ -16,16 +16,11 @@ namespace abstractionsNamespace
     {
         #pragma warning disable CA1416 // Validate platform compatibility
 
-        internal static async void AddChartandUpdateAxis(dynamic thisPointer, String VALUE, SeriesCollection seriesCollection) 
+        internal static void AddChartandUpdateAxis(dynamic thisPointer, String VALUE, SeriesCollection seriesCollection) 
             {
 
-                //do stuff to update chart
-                for (int y = 0; y < globals.dataStore.NumberOfVariables; y++)
-                {
-                    // Series index y must match Variable[y]; the chart builders add one series per
-                    // variable in the same order, before this runs.
-                    seriesCollection[y].Values.Add(globals.dataStore.sortedValues[VALUE][globals.dataStore.Variable[y]][globals.getCurrentSweep()]);
-                }
+                //do stuff to update chart: append the readings each series still lacks, then the axis
+                doPlot2(thisPointer, VALUE, seriesCollection);
             }
 
         internal static void addLogChart(dynamic thisPointer, SeriesCollection seriesCollection, LogarithmicAxis logYAxis)
@@ -175,6 +170,9 @@ namespace abstractionsNamespace
                 thisPointer.SeriesCollection = new LiveCharts.SeriesCollection();
                 thisPointer.AxisYCollection = new LiveCharts.Wpf.AxesCollection();
                 setLightColorScheme(thisPointer);
+                System.Windows.Controls.DataGrid grid = thisPointer.dataGridChart;
+                grid.AutoGeneratingColumn += LanguageManager.DataGridAutoGeneratingColumn;
+                LanguageManager.Instance.PropertyChanged += (s, e) => LanguageManager.RefreshDataGridHeaders(grid);
 
                 thisPointer.DataContext = thisPointer;
             }

@@ -20,7 +20,7 @@ namespace abstractionsNamespace
     {
         /// <summary>
         /// Applies the light theme to a chart control passed as dynamic, so members such as
-        /// cartesian_chart_lvc, logYAxis and axesCollection are resolved only at run time; a
+        /// cartesian_chart_lvc, logYAxis and AxisYCollection are resolved only at run time; a
         /// missing member throws there.
         /// </summary>
         internal static void setLightColorScheme(dynamic thisPointer)
@@ -54,12 +54,12 @@ namespace abstractionsNamespace
                 // there is one UI setting, though: thinner cartesian axis lines
                 Double StrokeThickness = 1;
                 // Each axis step has its own try, so a failure on logYAxis is reported and the
-                // loop over axesCollection still runs.
+                // loop over AxisYCollection still runs.
                 try { thisPointer.logYAxis.Separator.StrokeThickness = StrokeThickness; }
                 catch (Exception e) { ExceptionDetails(e); }
                 // A failure on one axis reports the error and skips every axis after it in the
                 // collection.
-                try { foreach (var axis in thisPointer.axesCollection) { axis.Separator.StrokeThickness = StrokeThickness; } }
+                try { foreach (var axis in thisPointer.AxisYCollection) { axis.Separator.StrokeThickness = StrokeThickness; } }
                 catch (Exception e) { ExceptionDetails(e); }
 
             });

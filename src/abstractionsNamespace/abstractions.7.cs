@@ -42,11 +42,11 @@ namespace abstractionsNamespace
                 {
                     // Each separator is set in its own try, so a chart without logYAxis still gets
                     // its other axes thinned.
-                    thisPointer.cartesian_chart_lvc.logYAxis.Separator.StrokeThickness = axisWidth;
+                    thisPointer.logYAxis.Separator.StrokeThickness = axisWidth;
                 } catch (Exception ex) { ExceptionDetails(ex); }
                 try
                 {
-                    foreach (var axis in thisPointer.cartesian_chart_lvc.axesCollection)
+                    foreach (var axis in thisPointer.AxisYCollection)
                         axis.Separator.StrokeThickness = axisWidth;
                 }
                 catch (Exception ex) { ExceptionDetails(ex); }
@@ -64,6 +64,9 @@ namespace abstractionsNamespace
                 var logarithmicConfig = LiveCharts.Configurations.Mappers.Xy<float>()
                     .Y(pointY => Math.Log10(pointY));
                 thisPointer.SeriesCollection = new SeriesCollection(logarithmicConfig);
+                System.Windows.Controls.DataGrid grid = thisPointer.dataGridChart;
+                grid.AutoGeneratingColumn += LiveChartsProject.LanguageManager.DataGridAutoGeneratingColumn;
+                LiveChartsProject.LanguageManager.Instance.PropertyChanged += (s, e) => LiveChartsProject.LanguageManager.RefreshDataGridHeaders(grid);
                 // Binding the control to itself lets XAML bindings reach SeriesCollection.
                 thisPointer.DataContext = thisPointer;
             }

@@ -56,10 +56,51 @@ namespace LiveChartsProject.Tests
             Assert.Equal(25f, globals.dataStore.resfac, 4);
         }
 
+        /// <summary>Fills sortedValues as dataStoreConstructor and setFortranData would: every
+        /// kind holds one series per variable, here "P1" with the given number of sweeps.</summary>
+        private static void RecordSweeps(int sweeps)
+        {
+            globals.dataStore.sortedValues = new Dictionary<string, Dictionary<string, List<float>>>();
+            foreach (var kind in new[] { "Value", "ValueChange", "Low", "High", "Max", "Error", "ErrorChange", "NetSource" })
+            {
+                globals.dataStore.sortedValues[kind] = new Dictionary<string, List<float>>
+                {
+                    { "P1", new List<float>(new float[sweeps]) },
+                    { "U1", new List<float>(new float[sweeps + 7]) }
+                };
+            }
+        }
+
         [Fact]
-        public void endReached_needs_the_data_or_the_override()
+        public void getCurrentSweep_counts_the_recorded_P1_values()
         {
             globals.dataStore.sortedValues = null;
+            Assert.Equal(0, globals.getCurrentSweep());
+
+            RecordSweeps(4);
+            Assert.Equal(4, globals.getCurrentSweep());
+            globals.dataStore.sortedValues["Value"]["P1"].Add(1f);
+            Assert.Equal(5, globals.getCurrentSweep());
+        }
+
+        [Fact]
+        public void endReached_when_the_count_reaches_the_total_above_one_or_after_the_override()
+        {
+            globals.dataStore.sortedValues = null;
+            globals.dataStore.lsweep = 0;
+            globals.dataStore.lstep = 0;
+            Assert.False(globals.endReached());
+
+            globals.dataStore.lsweep = 3;
+            globals.dataStore.lstep = 2;
+            RecordSweeps(5);
+            Assert.False(globals.endReached());
+            RecordSweeps(6);
+            Assert.True(globals.endReached());
+
+            globals.dataStore.lsweep = 1;
+            globals.dataStore.lstep = 1;
+            RecordSweeps(1);
             Assert.False(globals.endReached());
 
             globals.set_endReachedOverride();
