@@ -77,7 +77,7 @@ namespace abstractionsNamespace
             newLayout.SerializeLayout(filePath);
         }
 
-        // special = 0: scrolls at top-of-page
+        // special = 0 or 2: selects the plot's tab first
         // special = 1: return true w/o changing tab-selected
         internal async static Task<bool> ScreenShot(dynamic this_Pointer, int special = 0) // screenshot context menu clicked for specific plot
         {
@@ -119,7 +119,7 @@ namespace abstractionsNamespace
             LayoutDocument matchingLayout = (LayoutDocument)hashOfAllLayouts[this_Pointer]; // get the layout that contains the corresponding plot this_Pointer
 
             if (special == 0 || special == 2)
-            { // if we want to scroll at top
+            { // bring the tab to the front
                 dockingManager_instance.Dispatcher.Invoke(() =>
                 {
                     try
@@ -208,7 +208,7 @@ namespace abstractionsNamespace
                 LayoutDocument matchingLayout = (LayoutDocument)hashOfAllLayouts[this_Pointer]; // get the layout that contains the corresponding plot this_Pointer
 
                 if (special == 0 || special == 2)
-                { // if we want to scroll at top
+                { // bring the tab to the front
                     dockingManager_instance.Dispatcher.Invoke(() =>
                     {
                         try
