@@ -214,6 +214,7 @@ namespace abstractionsNamespace
                         try
                         {
                             matchingLayout.IsSelected = true; // select this tab
+                            dockingManager_instance.UpdateLayout(); // lay the tab out so the capture sees its size
                         }
                         catch (Exception e)
                         {
@@ -225,7 +226,9 @@ namespace abstractionsNamespace
                     });
                 }
 
-                dockingManager_instance.Dispatcher.Invoke(new Action(() => new ChartCaptureScope(this_Pointer, special).CaptureAndSave()));
+                // In mode 1, as in ScreenShot, an unselected tab is not captured.
+                if (special != 1 || matchingLayout.IsSelected)
+                    dockingManager_instance.Dispatcher.Invoke(new Action(() => new ChartCaptureScope(this_Pointer, special).CaptureAndSave()));
                 // Counts every tab visited, whether or not a file was written for it.
                 tabCounter += 1;
             }
