@@ -33,7 +33,7 @@ namespace abstractionsNamespace
                 /// are written as attributes of the same element.
                 /// </summary>
                 [XmlElement]
-                public List<Int32> rowDefinitions_height { get; set; }
+                public List<string> rowDefinitions_height { get; set; }
                 [XmlAttribute]
                 public Visibility gridSplitter_Visibility { get; set; }
                 [XmlAttribute]
@@ -47,7 +47,7 @@ namespace abstractionsNamespace
                 /// </summary>
                 public Plots()
                 {
-                    rowDefinitions_height = new List<Int32>();
+                    rowDefinitions_height = new List<string>();
                 }
             }
 

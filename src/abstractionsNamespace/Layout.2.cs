@@ -40,11 +40,11 @@ namespace abstractionsNamespace
 
                         plots_temp.plotChart_Name = i.Name;
 
-                        // Row heights are cast to int, so fractional heights lose their fraction,
-                        // and star or Auto units are not recorded, only the numeric value.
+                        // Row heights are written as text with their unit ("Auto", "0.5*", "25"),
+                        // so loading gives back the same rows.
                         while (rowDefIndex < i.gridToUpdate.RowDefinitions.Count)
                         {
-                            plots_temp.rowDefinitions_height.Add((int)i.gridToUpdate.RowDefinitions[rowDefIndex].Height.Value);
+                            plots_temp.rowDefinitions_height.Add(new GridLengthConverter().ConvertToInvariantString(i.gridToUpdate.RowDefinitions[rowDefIndex].Height));
                             rowDefIndex++;
                         }
 

@@ -98,18 +98,9 @@ namespace abstractionsNamespace
                                 // Note: indexing a list that doesn't exist results in an error
                                 for (int i = 0; i < plotInstance.gridToUpdate.RowDefinitions.Count && i < layout.rowDefinitions_height.Count; ++i)
                                 {
-                                    // A saved height of exactly 1 is read as a star row that takes
-                                    // the remaining space. Any other value is applied as a fixed
-                                    // pixel height, so a genuine 1-pixel row cannot be restored.
-                                    if (layout.rowDefinitions_height[i] == 1) //setting the height to * crashes the program
-                                    {
-                                        plotInstance.gridToUpdate.RowDefinitions[i].Height = new GridLength(1, GridUnitType.Star);
-                                    }
-                                    else
-                                    {
-                                        plotInstance.gridToUpdate.RowDefinitions[i].Height = new GridLength(layout.rowDefinitions_height[i], GridUnitType.Pixel);
-                                    }
-
+                                    // The saved text carries the unit, so star, Auto and pixel
+                                    // rows come back as they were.
+                                    plotInstance.gridToUpdate.RowDefinitions[i].Height = (GridLength)new GridLengthConverter().ConvertFromInvariantString(layout.rowDefinitions_height[i]);
                                 }
 
                                 plotInstance.gridSplitter.Visibility = layout.gridSplitter_Visibility;
