@@ -42,12 +42,14 @@ namespace LiveChartsProject
 
 
             // Progress lines replace the previous progress line: the box is rebuilt from the text
-            // saved after the last ordinary line, then the new line is appended without a newline.
+            // saved after the last ordinary line, then the new line is appended and ended, so the
+            // next ordinary line starts on its own line.
             if (inputToString.Contains("% done")) {
                 STRT.Dispatcher.Invoke(new System.Action(() => {
                     STRT.startupText_richTextBox.Document.Blocks.Clear();
                     STRT.startupText_richTextBox.AppendText(textRange);
                     STRT.startupText_richTextBox.AppendText(inputToString.Trim());
+                    STRT.startupText_richTextBox.AppendText("\n");
                     STRT.startupText_richTextBox.ScrollToEnd();
                 }));
                 
