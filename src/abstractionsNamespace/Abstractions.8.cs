@@ -33,8 +33,8 @@ namespace abstractionsNamespace
                     var key = globals.dataStore.sortedValues[VALUE].Keys.ElementAt(i);
                     string newVC = "0";
 
-                    string LowerString = globals.dataStore.sortedValues[VALUE][key].Last().ToString("0.000e+00");
-                    string higherString = globals.dataStore.sortedValues[VALUE][key].Last().ToString("0.000e+00");
+                    string LowerString = globals.dataStore.sortedValues[VALUE][key].Last().ToString("0.000e+00", System.Globalization.CultureInfo.InvariantCulture);
+                    string higherString = globals.dataStore.sortedValues[VALUE][key].Last().ToString("0.000e+00", System.Globalization.CultureInfo.InvariantCulture);
                     float valueTemp = globals.dataStore.sortedValues[VALUE][key].Last();
 
 
@@ -44,15 +44,15 @@ namespace abstractionsNamespace
                     {
                         // Row i of the grid is assumed to match the i-th key of
                         // sortedValues[VALUE], so key order and count must not change between
-                        // calls. The strings were written with "0.000e+00", so they are parsed
-                        // with the invariant culture to read the same decimal point back.
+                        // calls. The strings were written with "0.000e+00" in the invariant
+                        // culture, so they are parsed with it to read the same decimal point back.
                         float valueLow = float.Parse(((dataGrid)dataGridChart.Items[i]).Low, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                         float valueHigh = float.Parse(((dataGrid)dataGridChart.Items[i]).High, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
 
                         // Low and High keep widening. For example, stored Low 1.000e+00 and latest
                         // 5.000e-01 give a new Low of 5.000e-01.
-                        LowerString = (Math.Min(valueLow, valueTemp)).ToString("0.000e+00");
-                        higherString = (Math.Max(valueHigh, valueTemp)).ToString("0.000e+00");
+                        LowerString = (Math.Min(valueLow, valueTemp)).ToString("0.000e+00", System.Globalization.CultureInfo.InvariantCulture);
+                        higherString = (Math.Max(valueHigh, valueTemp)).ToString("0.000e+00", System.Globalization.CultureInfo.InvariantCulture);
 
                         // This is the second-to-last sample. It needs at least two values per key,
                         // otherwise the index is -1 and the catch below handles it.
@@ -67,8 +67,8 @@ namespace abstractionsNamespace
                         // starts from its own latest value.
                         if (istepChange_boolean)
                         {
-                            LowerString = globals.dataStore.sortedValues[VALUE][key].Last().ToString("0.000e+00");
-                            higherString = globals.dataStore.sortedValues[VALUE][key].Last().ToString("0.000e+00");
+                            LowerString = globals.dataStore.sortedValues[VALUE][key].Last().ToString("0.000e+00", System.Globalization.CultureInfo.InvariantCulture);
+                            higherString = globals.dataStore.sortedValues[VALUE][key].Last().ToString("0.000e+00", System.Globalization.CultureInfo.InvariantCulture);
                             newVC = "0";
                         }
                         
