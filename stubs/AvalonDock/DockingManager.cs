@@ -111,7 +111,6 @@ namespace AvalonDock.Layout
 
         public string Title { get; set; }
         public object Content { get; set; }
-        public string ContentId { get; set; }
 
         public bool IsSelected
         {
@@ -128,8 +127,8 @@ namespace AvalonDock.Layout
 
 namespace AvalonDock.Layout.Serialization
 {
-    /// <summary>Writes each document's identity (ContentId, else Title) and IsSelected; reading
-    /// the file back selects those documents again.</summary>
+    /// <summary>Writes each document's Title and IsSelected; reading the file back selects those
+    /// documents again.</summary>
     public class XmlLayoutSerializer
     {
         private readonly DockingManager manager;
@@ -139,15 +138,13 @@ namespace AvalonDock.Layout.Serialization
             this.manager = manager;
         }
 
-        private static string Identity(LayoutDocument document) => document.ContentId ?? document.Title;
-
         public void Serialize(XmlWriter writer)
         {
             writer.WriteStartElement(nameof(LayoutRoot));
             foreach (var document in manager.Layout.Documents())
             {
                 writer.WriteStartElement(nameof(LayoutDocument));
-                writer.WriteAttributeString("ContentId", Identity(document));
+                writer.WriteAttributeString(nameof(LayoutDocument.Title), document.Title);
                 writer.WriteAttributeString(nameof(LayoutDocument.IsSelected), XmlConvert.ToString(document.IsSelected));
                 writer.WriteEndElement();
             }
@@ -158,11 +155,11 @@ namespace AvalonDock.Layout.Serialization
         {
             var saved = XDocument.Load(reader).Descendants(nameof(LayoutDocument))
                 .Where(e => (bool?)e.Attribute(nameof(LayoutDocument.IsSelected)) == true)
-                .Select(e => (string)e.Attribute("ContentId"))
+                .Select(e => (string)e.Attribute(nameof(LayoutDocument.Title)))
                 .ToList();
             foreach (var document in manager.Layout.Documents())
             {
-                if (saved.Contains(Identity(document))) document.IsSelected = true;
+                if (saved.Contains(document.Title)) document.IsSelected = true;
             }
         }
     }

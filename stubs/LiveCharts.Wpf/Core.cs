@@ -21,9 +21,7 @@ namespace LiveCharts
         public SeriesCollection() { }
 
         /// <summary>Collection whose points are mapped to chart coordinates by the given mapper.</summary>
-        public SeriesCollection(object configuration) { Configuration = configuration; }
-
-        public object Configuration { get; }
+        public SeriesCollection(object configuration) { }
     }
 
     public class ChartPoint
@@ -37,7 +35,6 @@ namespace LiveCharts.Definitions.Series
     public interface ISeriesView
     {
         IChartValues Values { get; set; }
-        int ScalesYAt { get; set; }
     }
 }
 

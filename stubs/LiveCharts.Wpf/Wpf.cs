@@ -11,7 +11,9 @@ using LiveCharts.Events;
 
 namespace LiveCharts.Wpf.Charts.Base
 {
-    public abstract class Chart : Control
+    /// <summary>A transparent surface that takes its size, so it paints its Background and
+    /// takes the mouse.</summary>
+    public abstract class Chart : UserControl
     {
         public static readonly DependencyProperty SeriesProperty = DependencyProperty.Register(
             nameof(Series), typeof(SeriesCollection), typeof(Chart));
@@ -22,6 +24,7 @@ namespace LiveCharts.Wpf.Charts.Base
 
         protected Chart()
         {
+            Content = new Canvas { Background = Brushes.Transparent };
             SetCurrentValue(SeriesProperty, new SeriesCollection());
             SetCurrentValue(AxisYProperty, new AxesCollection());
             SetCurrentValue(AxisXProperty, new AxesCollection());
@@ -102,7 +105,6 @@ namespace LiveCharts.Wpf
 
         public bool ShowLabels { get; set; } = true;
         public Separator Separator { get; set; } = new Separator();
-        public string Title { get; set; }
     }
 
     public class LogarithmicAxis : Axis
