@@ -27,6 +27,8 @@ namespace SolverStandIn
             while (globals.Window1_instance == null || globals.ribbon_instance == null || globals.statusBarInstance == null
                    || globals.progressBarInstance == null || globals.startupTEXT_Instance == null)
                 Thread.Sleep(100);
+            // The window enables the ribbon itself once the plots exist.
+            Window1.disableMainRibbon();
 
             // Fixed 4-character name fields, as the host passes them.
             string names = "";
@@ -73,7 +75,7 @@ namespace SolverStandIn
                     globals.sleep();
                 }
                 Abstractions.csStartFileDump();
-                Abstractions.csEndFileDump(Math.Min(sweep, SweepsPerStep));
+                Abstractions.csEndFileDump(sweep - 1); // the last sweep sent
             }
 
             Abstractions.earthPlotAll_cs();
