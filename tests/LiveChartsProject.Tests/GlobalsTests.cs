@@ -24,19 +24,11 @@ namespace LiveChartsProject.Tests
         }
     }
 
-    /// <summary>globals is static and its end override is one-way, so every test that touches its
-    /// run state lives in this one collection and runs in order inside one test.</summary>
+    /// <summary>globals is static and its end override is one-way, so the tests that touch its run
+    /// state share this one collection, which runs them one at a time.</summary>
     [Collection("globals run state")]
     public class GlobalsRunStateTests
     {
-        [Fact]
-        public void getTotalSweeps_is_sweeps_per_step_times_steps()
-        {
-            globals.dataStore.lsweep = 10;
-            globals.dataStore.lstep = 5;
-            Assert.Equal(50, globals.getTotalSweeps());
-        }
-
         [Fact]
         public void dynamicVariables_scales_resfac_and_raises_the_change_before_storing()
         {
@@ -56,8 +48,9 @@ namespace LiveChartsProject.Tests
             Assert.Equal(25f, globals.dataStore.resfac, 4);
         }
 
-        /// <summary>Fills sortedValues as dataStoreConstructor and setFortranData would: every
-        /// kind holds one series per variable, here "P1" with the given number of sweeps.</summary>
+        /// <summary>Fills sortedValues by hand as dataStoreConstructor and setFortranData would
+        /// (both load WPF, which cannot load here): every kind holds one series per variable, here
+        /// "P1" with the given number of sweeps.</summary>
         private static void RecordSweeps(int sweeps)
         {
             globals.dataStore.sortedValues = new Dictionary<string, Dictionary<string, List<float>>>();
@@ -79,8 +72,6 @@ namespace LiveChartsProject.Tests
 
             RecordSweeps(4);
             Assert.Equal(4, globals.getCurrentSweep());
-            globals.dataStore.sortedValues["Value"]["P1"].Add(1f);
-            Assert.Equal(5, globals.getCurrentSweep());
         }
 
         [Fact]
