@@ -19,17 +19,15 @@ namespace LiveChartsProject {
                 LanguageManager.cppSetWin32Language(LanguageManager.Instance.CurrentCulture.ToString());
                 Window win = new Window1();
                 win.Show();
-                // Closed handlers run in subscription order, so the native side is told first and
-                // the dispatcher shuts down after.
-                win.Closed += (s, e) => {  // if the window is closed, tell the native side to stop
-                    cs_to_cpp_wrapper.callBackFunction(8);
-                };
+                // The window's Closing handler has told the native side (8, or 10 after the run).
                 // Makes Dispatcher.Run below return, which ends this thread.
                 win.Closed += (s, e) => win.Dispatcher.InvokeShutdown(); // shuts down the window's dispatcher, but not the entire program.
                 try {
                     Dispatcher.Run();
                 }
                 catch (Exception) {
+                    // The window ends with this thread, so the native side is told as on a close.
+                    cs_to_cpp_wrapper.callBackFunction(8);
                 }
             });
             // WPF windows require an STA thread, and the apartment must be set before Start.

@@ -24,6 +24,9 @@ namespace LiveChartsProject
         static int                isweep_backingStore=0;
         static float              resfac_backingStore=0;
         static List<string> inputs = new List<string>() { "Value", "ValueChange", "Low", "High", "Max", "Error", "ErrorChange", "NetSource" };
+        // The recording of the last sweep sent; each new one runs after it, so sweeps are appended
+        // one at a time and in the order they were sent.
+        static Task recordingTask = Task.CompletedTask;
 
         public static int fpsHolder =  15;                  // initialize, hard value
         public static double progressBarRatio = 0;          // initialize, hard value
@@ -166,6 +169,9 @@ namespace LiveChartsProject
 
 
 
+            // Sweeps already sent finish recording into the old lists first.
+            Task.WaitAny(recordingTask);
+
             // Create OBJECT "dataStore"
             dataStore.NumberOfVariables = n;
             dataStore.Variable          = new List<string>();
@@ -210,7 +216,8 @@ namespace LiveChartsProject
 
         /// <summary>
         /// Arrays must hold at least NumberOfVariables entries, in the same order as
-        /// dataStore.Variable. The call returns at once; recording happens on a pool thread.
+        /// dataStore.Variable. The call returns at once; recording happens on a pool thread, after
+        /// the sweeps sent before.
         /// </summary>
         public static void setFortranData(float[] spotArr,
                                  float[] spotChangeArr,
@@ -226,7 +233,7 @@ namespace LiveChartsProject
                                  int lstep)
         {
 
-            Task.Run(() => {
+            recordingTask = recordingTask.ContinueWith(_ => {
 
                 // Non-short-circuit | evaluates every scan. spotChangeArr and resiChngArr are not
                 // checked. The bar stays red after the first invalid value.
@@ -325,10 +332,9 @@ namespace LiveChartsProject
 
             string s = ts.Minutes.ToString() + "m " + ts.Seconds.ToString() + "s";
 
-            // Hours are not added here, so 90 minutes prints "30m 0s"; only whole days are folded
-            // back into minutes.
-            if (ts.Days != 0) {
-                s = ((ts.Days * 24 * 60) + ts.Minutes).ToString() + "m " + ts.Seconds.ToString() + "s";
+            // Hours and days are folded back into minutes, so 90 minutes prints "90m 0s".
+            if (ts.Days != 0 || ts.Hours != 0) {
+                s = ((ts.Days * 24 * 60) + (ts.Hours * 60) + ts.Minutes).ToString() + "m " + ts.Seconds.ToString() + "s";
             }
             return s;
         }

@@ -152,6 +152,11 @@ namespace LiveChartsProject {
         /// there fails.
         /// </summary>
         private static List<string> inputs = new List<string>() { "Value", "ValueChange", "Low", "High", "Max", "Error", "ErrorChange", "NetSource" }; // variables to act as keys, used in sortedvalues
+        /// <summary>
+        /// The recording of the last sweep sent. Each setFortranData call records after it, so
+        /// sweeps are appended one at a time and in the order they were sent.
+        /// </summary>
+        private static Task recordingTask = Task.CompletedTask;
         public static int fpsHolder = 15;
         public static double progressBarRatio = 0;
 
@@ -166,6 +171,7 @@ namespace LiveChartsProject {
         public static void dataStoreConstructor(int n, char[] varName) { // constructor for above dataStore, clears old 
             // Resets all run data. n must not exceed varName.Length/4, because setFortranData
             // indexes Variable up to n-1.
+            Task.WaitAny(recordingTask); // sweeps already sent finish recording into the old lists first
             dataStore.NumberOfVariables = n;
 
             dataStore.Variable = new List<string>(); // clears the list. 
@@ -203,8 +209,9 @@ namespace LiveChartsProject {
         public static void setFortranData(float[] spotArr, float[] spotChangeArr, float[] minValArr, float[] maxValArr, float[] maxCorArr,
                                                             float[] resiArr, float[] resiChngArr, float[] netSourceArr, int isweep, int istep, int lsweep, int lstep) {
             // Returns at once; the arrays are read and modified on a pool thread after the caller
-            // continues. Each array needs at least NumberOfVariables entries.
-            Task.Run(() => { // single thread to do all the array assigments. 
+            // continues, once the sweeps sent before are recorded. Each array needs at least
+            // NumberOfVariables entries.
+            recordingTask = recordingTask.ContinueWith(_ => { // single thread to do all the array assigments. 
                 // A NaN in any of the six checked arrays turns the bar orange-red.
                 if (spotArr.Contains(float.NaN) | minValArr.Contains(float.NaN) | maxValArr.Contains(float.NaN) | 
                     maxCorArr.Contains(float.NaN) | resiArr.Contains(float.NaN) | netSourceArr.Contains(float.NaN)) {

@@ -21,13 +21,8 @@ namespace LiveChartsProject
                 var win = new Window1();
                 win.Show();
 
-                // Window close first notifies the native side with code 8, then stops this
-                // thread's dispatcher; handlers run in subscription order.
-                win.Closed += (s, e) =>
-                {
-                    cs_to_cpp_wrapper.callBackFunction(8);
-                };
-
+                // The window's Closing handler has told the native side (8, or 10 after the
+                // run); closing stops this thread's dispatcher.
                 win.Closed += (s, e) =>
                 {
                     win.Dispatcher.InvokeShutdown();
@@ -36,11 +31,12 @@ namespace LiveChartsProject
 
                 try
                 {
-                    // Exceptions escaping the UI message loop are swallowed, ending the UI thread
-                    // without a report.
                     System.Windows.Threading.Dispatcher.Run();
                 } catch(Exception)
                 {
+                    // An exception escaping the UI message loop ends this thread and its window,
+                    // so the native side is told as on a close.
+                    cs_to_cpp_wrapper.callBackFunction(8);
                 }
 
 

@@ -22,9 +22,9 @@ namespace abstractionsNamespace
                 //for the case where there's multiple chart variables
                 for (int i = 0; i < LiveChartsProject.globals.dataStore.Variable.Count(); i++)
                 {
-                    // The loop awaits each dispatch before moving on, and the lambda has no awaits
-                    // inside it. So its body finishes before i changes.
-                    await plot_instance.Dispatcher.InvokeAsync(new Action(async () =>
+                    // The loop awaits each dispatch before moving on, so its body finishes before i
+                    // changes, and an exception in it reaches the catch below.
+                    await plot_instance.Dispatcher.InvokeAsync(new Action(() =>
                     {
                         chartLen = seriesCollection[i].Values.Count;
 

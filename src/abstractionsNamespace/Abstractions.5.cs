@@ -100,6 +100,7 @@ namespace abstractionsNamespace
                 int iSleep = 6;
 
                 //Update visualization from modifications - two steps, first inputs from visualization ---> let main execution know/apply it 
+                globals.istepChange_event -= Globals_istepChange_event; // subscribed once, however many passes
                 globals.istepChange_event += Globals_istepChange_event;
 
                 // Runs only while a step change is pending and the run is not paused; every such

@@ -54,14 +54,17 @@ namespace abstractionsNamespace
                         LowerString = (Math.Min(valueLow, valueTemp)).ToString("0.000e+00", System.Globalization.CultureInfo.InvariantCulture);
                         higherString = (Math.Max(valueHigh, valueTemp)).ToString("0.000e+00", System.Globalization.CultureInfo.InvariantCulture);
 
-                        // This is the second-to-last sample. It needs at least two values per key,
-                        // otherwise the index is -1 and the catch below handles it.
-                        float valueSecondToTheLast = globals
-                            .dataStore
-                            .sortedValues[VALUE][key][globals.dataStore.sortedValues[VALUE][key].Count - 2];
-                        // For example, a last value of 3.5 and a previous value of 3.0 give
-                        // 5.000e-01.
-                        newVC = (valueTemp - valueSecondToTheLast).ToString("0.000e+00");
+                        // This is the second-to-last sample. With a single value per key the
+                        // change stays "0".
+                        if (globals.dataStore.sortedValues[VALUE][key].Count > 1)
+                        {
+                            float valueSecondToTheLast = globals
+                                .dataStore
+                                .sortedValues[VALUE][key][globals.dataStore.sortedValues[VALUE][key].Count - 2];
+                            // For example, a last value of 3.5 and a previous value of 3.0 give
+                            // 5.000e-01.
+                            newVC = (valueTemp - valueSecondToTheLast).ToString("0.000e+00");
+                        }
 
                         // On a step change the range and the change are reset, so the new step
                         // starts from its own latest value.

@@ -24,7 +24,7 @@ namespace abstractionsNamespace
       globals.set_endReachedOverride();
       bool isFinished = false; 
       // Wait() blocks until the dispatcher has started the lambda, not until its awaited load
-      // finishes.
+      // finishes, so the loop below waits for the flag the lambda sets at its end.
       globals.Window1_instance.Dispatcher.InvokeAsync<Task>(
         async () => // lambda function
         {
@@ -40,16 +40,16 @@ namespace abstractionsNamespace
             string end_run_layout = two_dirs_up+"\\d_allpro\\EndOfRunLayoutTemplate.xml";
             await LoadLayoutFile(end_run_layout); 
           } // end-if loadLayout
-          isFinished = false;
+          isFinished = true;
         }).Wait(); // end-lambda ...
 
-      while(isFinished)
+      while(!isFinished && !globals.Window1_instance.Dispatcher.HasShutdownStarted) // a closed window runs no lambda
       {
         Thread.Sleep(1000);
       } // end-while GUI process not finished
       // Screenshots run after the dispatcher call, so layout changes are queued first.
       Task t=screenShotAll(2);
-      t.Wait();
+      try { t.Wait(); } catch (AggregateException) { } // a faulted or cancelled task gives 1 below
       if(t.Status == TaskStatus.RanToCompletion)
       {
         return(0);

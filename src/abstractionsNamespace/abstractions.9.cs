@@ -110,10 +110,9 @@ namespace abstractionsNamespace
                             }
                             else
                             {
-                                // Leaves the whole method, not just this loop, so later plots and
-                                // the window size and position are not restored once a saved plot
-                                // name has no matching open plot.
-                                return;
+                                // A saved plot with no matching open plot is skipped; later plots
+                                // and the window size and position are still restored.
+                                continue;
                             }
 
                         }
@@ -140,8 +139,7 @@ namespace abstractionsNamespace
                         {
                             // The union starts from an empty rectangle at 0,0, so the origin is
                             // always included. Two 1920x1080 screens side by side give a 3840x1080
-                            // area. Only the combined width and height are used below, not the
-                            // offsets.
+                            // area, within which the saved window must lie.
                             screenSize = System.Drawing.Rectangle.Union(screenSize, display.Bounds);
                         }
 
@@ -149,11 +147,12 @@ namespace abstractionsNamespace
                         int screenHeight = screenSize.Height;
 
                         // setting height
-                        if(window_layoutClass.WindowDimnentions.windowHeight >= screenHeight)
+                        if(window_layoutClass.WindowDimnentions.windowHeight >= screenHeight
+                            || window_layoutClass.WindowDimnentions.windowTop < screenSize.Top || window_layoutClass.WindowDimnentions.windowTop >= screenSize.Bottom)
                         {
-                            // A saved height that is at least the combined screen height falls
-                            // back to 600 with Top 30. Only the size is compared, so a saved Top
-                            // is applied as it is whenever the height fits.
+                            // A saved height that is at least the combined screen height, or a
+                            // saved Top that puts the title bar off the screens, falls back to 600
+                            // with Top 30.
                             globals.Window1_instance.Height = 600;
                             globals.Window1_instance.Top = 30;
                         }
@@ -164,10 +163,12 @@ namespace abstractionsNamespace
                         }
 
                         // setting width
-                        if(window_layoutClass.WindowDimnentions.windowWidth >= screenWidth)
+                        if(window_layoutClass.WindowDimnentions.windowWidth >= screenWidth
+                            || window_layoutClass.WindowDimnentions.windowLeft + window_layoutClass.WindowDimnentions.windowWidth <= screenSize.Left || window_layoutClass.WindowDimnentions.windowLeft >= screenSize.Right)
                         {
                             // Same fallback for width: 800 wide with Left 30 when the saved width
-                            // is at least the combined screen width.
+                            // is at least the combined screen width, or the window lies wholly
+                            // left or right of the screens.
                             globals.Window1_instance.Width = 800;
                             globals.Window1_instance.Left = 30;
                         }

@@ -66,10 +66,9 @@ namespace Wpf.CartesianChart.BasicLine
                         // The table stays empty until the current sweep is above zero.
                         if (LiveChartsProject.globals.getCurrentSweep() > 0)
                         {
-                            // The inner lambda is async, so awaiting InvokeAsync only waits until
-                            // the first await inside it yields, not until ItemsSource has been
-                            // set.
-                            await LiveChartsProject.globals.Window1_instance.Dispatcher.InvokeAsync(async () =>
+                            // The inner lambda is async, so the second await waits until
+                            // ItemsSource has been set and passes its exception to the catch.
+                            await await LiveChartsProject.globals.Window1_instance.Dispatcher.InvokeAsync(async () =>
                             {
                                 this.dataGridChart.ItemsSource = await abstractionsNamespace.Abstractions.addValuesToDataGrid(VALUE, this.dataGridChart);
                             });

@@ -61,10 +61,9 @@ namespace Wpf.CartesianChart.BasicLine
                         // The table is filled only after the sweep count has passed zero.
                         if (LiveChartsProject.globals.getCurrentSweep() > 0)
                         {
-                            // Awaiting InvokeAsync with an async lambda resumes once the lambda
-                            // first yields, so the table assignment can finish after the loop has
-                            // moved on.
-                            await LiveChartsProject.globals.Window1_instance.Dispatcher.InvokeAsync(async () =>
+                            // InvokeAsync with an async lambda gives the lambda's task, which is
+                            // awaited too, so the table is set before the loop moves on.
+                            await await LiveChartsProject.globals.Window1_instance.Dispatcher.InvokeAsync(async () =>
                             {
                                 this.dataGridChart.ItemsSource = await abstractionsNamespace.Abstractions.addValuesToDataGrid(VALUE, this.dataGridChart);
                             });

@@ -62,6 +62,22 @@ namespace Wpf.CartesianChart.BasicLine
                     MinYValue = Math.Ceiling(System.Math.Log10(globals.dataStore.resfac)) - 2;
                 }));
 
+                // Attached once, before the loop, so each resfac change runs it once.
+                globals.resfacChange_event += () => {
+                    Dispatcher.Invoke(new Action(() => {
+                        // Keeps the axis floor two decades below the tolerance; a
+                        // resfac of 0.001 gives Log10 of -3 and a floor of -5.
+                        logYAxis.MinValue = Math.Ceiling(System.Math.Log10(globals.dataStore.resfac)) - 2;
+                        // Tolerances under 1e-5 would show as zeros with four fixed
+                        // decimals, so labels switch to exponent form.
+                        if(globals.dataStore.resfac < 0.00001)
+                            logYAxis.LabelFormatter = value => Math.Pow(10, value).ToString("0.000e+00");
+                        else
+                            logYAxis.LabelFormatter = value => Math.Pow(10, value).ToString("0.0000");
+
+                    }));
+                };
+
                 // Runs until endReached reports true; an exception is logged and the loop carries
                 // on, so a repeating failure is logged on every pass.
                 while (true)
@@ -76,7 +92,7 @@ namespace Wpf.CartesianChart.BasicLine
                         {
                             // The table is only filled once a sweep has started, and ItemsSource
                             // is set on the main window's dispatcher.
-                            await globals.Window1_instance.Dispatcher.InvokeAsync(async () =>
+                            await await globals.Window1_instance.Dispatcher.InvokeAsync(async () =>
                             {
                                 // show performance plots as a table
                                 dataGridChart.ItemsSource = await Abstractions.addValuesToDataGrid(VALUE, dataGridChart);
@@ -104,22 +120,6 @@ namespace Wpf.CartesianChart.BasicLine
                             var dataArrayObject = dataArray.Cast<Object>();
                             var target_resid_data = SeriesCollection[globals.dataStore.NumberOfVariables].Values;
                             target_resid_data.AddRange(dataArrayObject); 
-                            // This handler is attached on every pass of the loop, so each resfac
-                            // change runs once per handler added so far.
-                            globals.resfacChange_event += () => {
-                                Dispatcher.Invoke(new Action(() => {
-                                    // Keeps the axis floor two decades below the tolerance; a
-                                    // resfac of 0.001 gives Log10 of -3 and a floor of -5.
-                                    logYAxis.MinValue = Math.Ceiling(System.Math.Log10(globals.dataStore.resfac)) - 2;
-                                    // Tolerances under 1e-5 would show as zeros with four fixed
-                                    // decimals, so labels switch to exponent form.
-                                    if(globals.dataStore.resfac < 0.00001)
-                                        logYAxis.LabelFormatter = value => Math.Pow(10, value).ToString("0.000e+00");
-                                    else
-                                        logYAxis.LabelFormatter = value => Math.Pow(10, value).ToString("0.0000");
-
-                                }));
-                            };
                         }));
 
                         // get out if simulation has run to the end

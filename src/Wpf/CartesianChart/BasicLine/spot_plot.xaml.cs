@@ -61,9 +61,9 @@ namespace Wpf.CartesianChart.BasicLine
                         // The data table stays empty until the current sweep is above zero.
                         if (LiveChartsProject.globals.getCurrentSweep() > 0)
                         {
-                            // Because the lambda is async, the outer await does not guarantee that
-                            // ItemsSource has been assigned.
-                            await LiveChartsProject.globals.Window1_instance.Dispatcher.InvokeAsync(async () =>
+                            // Because the lambda is async, its task is awaited too, so ItemsSource
+                            // has been assigned before the loop goes on.
+                            await await LiveChartsProject.globals.Window1_instance.Dispatcher.InvokeAsync(async () =>
                             {
                                 this.dataGridChart.ItemsSource = await abstractionsNamespace.Abstractions.addValuesToDataGrid(VALUE, this.dataGridChart);
                             });

@@ -20,8 +20,8 @@ namespace Wpf.CartesianChart.BasicLine
    
 
         /// <summary>
-        /// Starts two background loops at construction: one fills the data grid once, the other
-        /// redraws the chart and grid every sweep until the calculation ends.
+        /// Starts two loops at construction: one fills the data grid once on the UI thread, the
+        /// other redraws the chart and grid every sweep until the calculation ends.
         /// </summary>
         public whole_domain_max_plot()
         {
@@ -36,7 +36,7 @@ namespace Wpf.CartesianChart.BasicLine
             string VALUE = "High";
 
             List<dataGrid> templist = new List<dataGrid>();
-            Task.Run(async () =>
+            Dispatcher.InvokeAsync(async () =>
             { dataGridChart.ItemsSource = await addValuesToDataGrid(VALUE, dataGridChart); });
 
             // Set before the chart loop touches SeriesCollection so the XAML bindings for Series
@@ -64,7 +64,7 @@ namespace Wpf.CartesianChart.BasicLine
                         {
                             // The grid belongs to the UI thread, so its ItemsSource is set through
                             // the window's dispatcher rather than from this worker.
-                            await globals.Window1_instance.Dispatcher.
+                            await await globals.Window1_instance.Dispatcher.
                             InvokeAsync(async () =>
                             { dataGridChart.ItemsSource = await addValuesToDataGrid(VALUE, dataGridChart); });
                         }

@@ -50,7 +50,7 @@ namespace Wpf.CartesianChart.BasicLine
                             // The table is only filled once a sweep has started, and ItemsSource
                             // is set through the main window's dispatcher because the grid is a UI
                             // element.
-                            await globals.Window1_instance.Dispatcher.InvokeAsync(async () =>
+                            await await globals.Window1_instance.Dispatcher.InvokeAsync(async () =>
                             {
                                 // show performance plots as a table
                                  dataGridChart.ItemsSource = await Abstractions.addValuesToDataGrid(VALUE, dataGridChart);
