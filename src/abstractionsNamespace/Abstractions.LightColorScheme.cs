@@ -10,12 +10,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-using SystemUIColor = System.Drawing.Color;
-
 namespace abstractionsNamespace
 {
-    using WffpfPage = Window;
-
     public partial class Abstractions: UserControl
     {
         /// <summary>
@@ -44,13 +40,13 @@ namespace abstractionsNamespace
             // select the desired color scheme
             thisPointer.Dispatcher.Invoke((Action)delegate ()
             {
-                // L.2 — Update LightColorScheme
+                // Update LightColorScheme
                 thisPointer.cartesian_chart_lvc.SeriesColors = lightColorScheme;
                 // Chart properties are set inside Dispatcher.Invoke because WPF elements may only
                 // be changed on their owning thread; the call blocks until this delegate finishes.
                 thisPointer.cartesian_chart_lvc.Background = Brushes.White;
 
-                // L.3 — Other UI settings
+                // Other UI settings
                 // there is one UI setting, though: thinner cartesian axis lines
                 Double StrokeThickness = 1;
                 // Each axis step has its own try, so a failure on logYAxis is reported and the
