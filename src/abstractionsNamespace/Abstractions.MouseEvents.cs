@@ -8,11 +8,11 @@ namespace abstractionsNamespace
         /// <summary>
         /// Members are resolved at run time, so a missing member throws only when that case runs.
         /// </summary>
-        internal static void mouseEvents(dynamic this_pointer, int matchingInt)
+        internal static void mouseEvents(dynamic this_pointer, inputs input)
         {
-            switch (matchingInt)
+            switch (input)
             {
-                case 0:
+                case inputs.pinButton_Click:
                     // Angle 270 marks the pinned state with the splitter shown. Any angle other
                     // than 0 or 270 changes nothing.
                     if (this_pointer.pinRotationAngle.Angle == 270)
@@ -28,7 +28,7 @@ namespace abstractionsNamespace
                         this_pointer.pinRotationAngle.Angle = 270;
                     }
                     break;
-                case 1:
+                case inputs.gridToUpdate_MouseEnter:
                     // If the object has no pinRotationAngle, the binder exception is swallowed and
                     // the row still resizes. Any angle other than 0 counts as pinned and leaves
                     // the height alone.
@@ -37,12 +37,12 @@ namespace abstractionsNamespace
                     // Forces layout at once so the new row height applies.
                     this_pointer.gridToUpdate.UpdateLayout();
                     break;
-                case 2:
+                case inputs.gridToUpdate_MouseLeave:
                     try { if (this_pointer.pinRotationAngle.Angle != 0) break; } catch { }
                     this_pointer.dataRow.Height = new GridLength(25);
                     this_pointer.gridToUpdate.UpdateLayout();
                     break;
-                case 3:
+                case inputs.cartesian_chart_lvc_MouseDoubleClick:
                     ScreenShot(this_pointer);
                     MessageBox.Show("Screenshot taken.", "Screenshot");
                     break;

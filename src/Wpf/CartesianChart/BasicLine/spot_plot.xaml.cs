@@ -92,24 +92,21 @@ namespace Wpf.CartesianChart.BasicLine
 
 
         #region mouseEvents
-        /// <summary>
-        /// mouseEvents mode codes: 0 for the pin, 1 for enter, 2 for leave, 3 for a double click.
-        /// </summary>
         private void gridToUpdate_MouseEnter(object sender, MouseEventArgs e)
         {
-            abstractionsNamespace.Abstractions.mouseEvents(this, 1);
+            abstractionsNamespace.Abstractions.mouseEvents(this, Abstractions.inputs.gridToUpdate_MouseEnter);
         }
         private void gridToUpdate_MouseLeave(object sender, MouseEventArgs e)
         {
-            abstractionsNamespace.Abstractions.mouseEvents(this, 2);
+            abstractionsNamespace.Abstractions.mouseEvents(this, Abstractions.inputs.gridToUpdate_MouseLeave);
         }
         public void cartesian_chart_lvc_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            abstractionsNamespace.Abstractions.mouseEvents(this, 3);
+            abstractionsNamespace.Abstractions.mouseEvents(this, Abstractions.inputs.cartesian_chart_lvc_MouseDoubleClick);
         }
         private void pinButton_Click(object sender, RoutedEventArgs e)
         {
-            abstractionsNamespace.Abstractions.mouseEvents(this, 0);
+            abstractionsNamespace.Abstractions.mouseEvents(this, Abstractions.inputs.pinButton_Click);
         }
         #endregion
 

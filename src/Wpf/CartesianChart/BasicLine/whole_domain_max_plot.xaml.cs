@@ -95,27 +95,23 @@ namespace Wpf.CartesianChart.BasicLine
         public double MinYValue { get; set; }
 
 
-        /// <summary>
-        /// The codes 0 to 3 sent to mouseEvents tell pin, enter, leave and double click apart; the
-        /// pin button shares the enter and leave handlers.
-        /// </summary>
         private void gridToUpdate_MouseEnter(object sender, MouseEventArgs e)
         {
-            Abstractions.mouseEvents(this, 1);
+            Abstractions.mouseEvents(this, Abstractions.inputs.gridToUpdate_MouseEnter);
         }
 
         private void gridToUpdate_MouseLeave(object sender, MouseEventArgs e)
         {
-            Abstractions.mouseEvents(this, 2);
+            Abstractions.mouseEvents(this, Abstractions.inputs.gridToUpdate_MouseLeave);
         }
         public void cartesian_chart_lvc_MouseDoubleClick(object sender, MouseButtonEventArgs e)
-        { Abstractions.mouseEvents(this, 3); }
+        { Abstractions.mouseEvents(this, Abstractions.inputs.cartesian_chart_lvc_MouseDoubleClick); }
 
 
 
         private void pinButton_Click(object sender, RoutedEventArgs e)
         {
-            Abstractions.mouseEvents(this, 0);      
+            Abstractions.mouseEvents(this, Abstractions.inputs.pinButton_Click);      
         }
         
    

@@ -70,30 +70,26 @@ namespace Wpf.CartesianChart.BasicLine
             });
         }
 
-        /// <summary>
-        /// Mode 1 is mouse enter, 2 leave, 3 chart double click and 0 the pin button, the same
-        /// codes the residual panel uses.
-        /// </summary>
         private void gridToUpdate_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            Abstractions.mouseEvents(this, 1);
+            Abstractions.mouseEvents(this, Abstractions.inputs.gridToUpdate_MouseEnter);
 
         }
 
         private void gridToUpdate_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         { 
-            Abstractions.mouseEvents(this, 2);
+            Abstractions.mouseEvents(this, Abstractions.inputs.gridToUpdate_MouseLeave);
 
         }
 
         public void cartesian_chart_lvc_MouseDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
-            Abstractions.mouseEvents(this, 3);
+            Abstractions.mouseEvents(this, Abstractions.inputs.cartesian_chart_lvc_MouseDoubleClick);
         }
 
         private void pinButton_Click(object sender, RoutedEventArgs e)
         {
-            Abstractions.mouseEvents(this, 0);
+            Abstractions.mouseEvents(this, Abstractions.inputs.pinButton_Click);
         }
 
         private void CartesianChart_DataClick(object sender, ChartPoint chartPoint)
