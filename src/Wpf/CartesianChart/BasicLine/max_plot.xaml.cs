@@ -33,12 +33,11 @@ namespace Wpf.CartesianChart.BasicLine
             LiveChartsProject.globals.SET_max_plot_plotInstance(this);
             var VALUE = "Max";
 
-            var loading = new List<abstractionsNamespace.Abstractions.dataGrid>();
 
             // Runs on a thread-pool thread, so every touch of WPF elements inside must go through
             // the window's Dispatcher. The task is never awaited, so the constructor returns at
             // once.
-            var loadDataGridValues = Task.Run(async () =>
+            Task.Run(async () =>
             {
                 #region add log chart
                 // Synchronous Invoke so the log chart is set up before the first plotting call
@@ -46,8 +45,7 @@ namespace Wpf.CartesianChart.BasicLine
                 LiveChartsProject.globals.Window1_instance.Dispatcher.Invoke(() =>
                 {
                     abstractionsNamespace.Abstractions.addLogChart(this, this.SeriesCollection, this.logYAxis);
-                    string textDEBUG = "Test the debug file is being written";
-                    abstractionsNamespace.Abstractions.DEBUG_writeFile(textDEBUG);
+                    abstractionsNamespace.Abstractions.DEBUG_writeFile("Test the debug file is being written");
                 });
                 #endregion
 

@@ -33,11 +33,10 @@ namespace Wpf.CartesianChart.BasicLine
             LiveChartsProject.globals.SET_netSources_PlotInstance(this);
             var VALUE = "NetSource";
 
-            var loading = new List<abstractionsNamespace.Abstractions.dataGrid>();
 
             // Thread-pool task that is never awaited. Every WPF access inside goes through the
             // window's Dispatcher.
-            var loadDataGridValues = Task.Run(async () =>
+            Task.Run(async () =>
             {
                 #region add log chart
                 // Blocking Invoke so the log chart exists before plotting begins.

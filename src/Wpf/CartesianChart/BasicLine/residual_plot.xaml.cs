@@ -29,10 +29,9 @@ namespace Wpf.CartesianChart.BasicLine
             globals.SET_residual_plotInstance(this);
             // Key that selects the residual data for both the plot and the table.
             String VALUE = "Error";
-            List<Abstractions.dataGrid> data_store = new List<Abstractions.dataGrid>();
 
             // Workaround to avoid Window being frozen due to DataGrid information refreshing. Data Grid information refreshed on seperate thread.
-            Task OLD_async_updating_dataGrbataGridCharidChart = Task.Run(async () =>
+            Task.Run(async () =>
             {
                 // Maths plots
 

@@ -34,11 +34,10 @@ namespace Wpf.CartesianChart.BasicLine
             LiveChartsProject.globals.SET_spot_plotInstance(this);
             var VALUE = "Value";
 
-            var loading = new List<abstractionsNamespace.Abstractions.dataGrid>();
 
             // This task is never awaited, and all UI work inside it is marshalled through the
             // Dispatcher.
-            var loadDataGridValues = Task.Run(async () =>
+            Task.Run(async () =>
             {
                 #region add axisY chart
                 // Synchronous so the axes exist before the first plotsGeneral call.

@@ -35,7 +35,6 @@ namespace Wpf.CartesianChart.BasicLine
             // Passed to both the chart and grid helpers, so the two views read the same series.
             string VALUE = "High";
 
-            List<dataGrid> templist = new List<dataGrid>();
             Dispatcher.InvokeAsync(async () =>
             { dataGridChart.ItemsSource = await addValuesToDataGrid(VALUE, dataGridChart); });
 

@@ -27,10 +27,9 @@ namespace Wpf.CartesianChart.BasicLine
             globals.SET_whole_domain_min_plotInstance(this);
             // Key that selects the domain minimum data for both the plot and the table.
             String VALUE = "Low";
-            List<Abstractions.dataGrid> data_store = new List<Abstractions.dataGrid>();
 
             // Workaround to avoid Window being frozen due to DataGrid information refreshing. Data Grid information refreshed on seperate thread.
-            Task OLD_async_updating_dataGrbataGridCharidChart = Task.Run(async () =>
+            Task.Run(async () =>
             {
                 // Maths plots
                 Abstractions.addMultiAxisChart(this, SeriesCollection, AxisYCollection);
