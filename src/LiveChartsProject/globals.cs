@@ -188,7 +188,7 @@ namespace LiveChartsProject {
             // make the Add below throw.
             int N = 4;//  We're parsing a huge list of 4-letter Fortran variable names. So multiples of 4 only. 
             for (int i = 0; i < varName.Length / N; i++) {
-                string loc = varName[4 * i].ToString() + varName[(4 * i) + 1].ToString() + varName[(4 * i) + 2].ToString() + varName[(4 * i) + 3].ToString();
+                string loc = varName[N * i].ToString() + varName[(N * i) + 1].ToString() + varName[(N * i) + 2].ToString() + varName[(N * i) + 3].ToString();
                 dataStore.Variable.Add(loc.Trim()); // add the C# array of 4-letter substrings to a list of strings 
 
             }
@@ -252,8 +252,7 @@ namespace LiveChartsProject {
                 };
                 var arrKeys = loc.Keys.ToList();
                 {
-                    int loc1 = arrKeys.Count();
-                    for (int j = 0; j < loc1; j++) {
+                    for (int j = 0; j < arrKeys.Count; j++) {
                         var tag = arrKeys[j];
 
 
@@ -276,7 +275,7 @@ namespace LiveChartsProject {
 
         public static void sleep() { // sleep in C# acts differntly than sleep() within Fortran .for code
             // One frame period in ms: 15 fps gives 66, and 1 fps gives 1000.
-            int baseSleepTime = (int)((1 * (1.0 / fpsHolder)) * 1000);
+            int baseSleepTime = (int)((1.0 / fpsHolder) * 1000);
             Thread.Sleep(baseSleepTime);
         }
 

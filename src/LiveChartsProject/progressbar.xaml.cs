@@ -50,7 +50,7 @@ namespace LiveChartsProject {
                                 progressBar1.Maximum = globals.getTotalSweeps();
                                 // Value reads back clamped into [Minimum, Maximum], so this ratio
                                 // is at most 1.
-                                globals.progressBarRatio = ((double)progressBar1.Value) / ((double)progressBar1.Maximum);
+                                globals.progressBarRatio = progressBar1.Value / progressBar1.Maximum;
                                 var pctStr = globals.progressBarRatio.ToString("0.0%");
                                 string progText;
                                 // Both format strings take the same three arguments: sweep, step
@@ -82,8 +82,8 @@ namespace LiveChartsProject {
                    // after endReachedOverride.
                    progressBar1.Value = globals.getTotalSweeps();
                     progressBar1.Maximum = globals.getTotalSweeps();
-                    var toAdd = ((double)progressBar1.Value) / ((double)progressBar1.Maximum);
-                    var progText = string.Format(LanguageManager.Instance["Progress_SweepStep"], globals.dataStore.isweep, globals.dataStore.istep, toAdd.ToString("0.0%"));
+                    var progressRatio = progressBar1.Value / progressBar1.Maximum;
+                    var progText = string.Format(LanguageManager.Instance["Progress_SweepStep"], globals.dataStore.isweep, globals.dataStore.istep, progressRatio.ToString("0.0%"));
                     progress1Text.Text = progText;
 
                     { // some of the buttons should only work while Fortran computation is occurring. When we stop cycling (end of computation reached) disable those buttons. 

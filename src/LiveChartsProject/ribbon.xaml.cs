@@ -203,7 +203,7 @@ namespace LiveChartsProject
             // than one sweep exists.
             if (this.slidingWindowTextBox.Text == "0")
             {
-                int.TryParse("0", out slidingWindowTextBox_store);
+                slidingWindowTextBox_store = 0;
                 this.slidingWindowTextBox.Text = slidingWindowTextBox_store.ToString();
 
                 if (LiveChartsProject.globals.getCurrentSweep() > 1)
@@ -374,7 +374,7 @@ namespace LiveChartsProject
                                                        LiveChartsProject.globals.whole_domain_max_plotInstance,
                                                        LiveChartsProject.globals.whole_domain_min_plotInstance,
                                                        LiveChartsProject.globals.max_plot_plotInstance,
-                                                       LiveChartsProject.globals.netSources_PlotInstance }; ;
+                                                       LiveChartsProject.globals.netSources_PlotInstance };
 
             foreach (dynamic ins in plotIns)
             {
@@ -389,7 +389,7 @@ namespace LiveChartsProject
                                                        LiveChartsProject.globals.whole_domain_max_plotInstance,
                                                        LiveChartsProject.globals.whole_domain_min_plotInstance,
                                                        LiveChartsProject.globals.max_plot_plotInstance,
-                                                       LiveChartsProject.globals.netSources_PlotInstance }; ;
+                                                       LiveChartsProject.globals.netSources_PlotInstance };
 
             foreach (dynamic ins in plotIns)
             {

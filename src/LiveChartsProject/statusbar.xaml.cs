@@ -92,7 +92,7 @@ namespace LiveChartsProject
                     System.Threading.Thread.Sleep(2000);  //blocks the current thread to receive or send a messages
                     int s_new = globals.getCurrentSweep();
                     int istep_new = globals.dataStore.istep;
-                    double newprogress = globals.progressBarRatio + 0;
+                    double newprogress = globals.progressBarRatio;
                     if (s_old != s_new)
                     {
                         DateTime t_new = DateTime.Now;
@@ -146,7 +146,7 @@ namespace LiveChartsProject
                         // latest values.
                         s_old = globals.getCurrentSweep();
                         istep_old = globals.dataStore.istep;
-                        startProgressRatio = globals.progressBarRatio + 0;
+                        startProgressRatio = globals.progressBarRatio;
                         t_old = DateTime.Now;
                         // Elapsed plus remaining under 3600 s keeps minutes:seconds.
                         bUseSeconds = stopWatch.Elapsed.TotalSeconds + t_remaining1 < 3600;
@@ -345,10 +345,6 @@ namespace LiveChartsProject
                         this.Dispatcher.Invoke(() =>
                         {
                             taskBarProgress.ProgressState = System.Windows.Shell.TaskbarItemProgressState.Normal;
-                            int sweepNr = globals.getCurrentSweep();
-                            int totalSweeps = globals.getTotalSweeps();
-                            double progress = sweepNr / (double)totalSweeps;
-                            taskBarProgress.ProgressValue = progress;
                             taskBarProgress.ProgressValue = globals.progressBarRatio;
                         });
                     }

@@ -106,9 +106,7 @@ namespace abstractionsNamespace
                 {
                     // Placeholder sender and args, because Reset_GUI_Click is an event handler
                     // being called directly.
-                    var sender = new object();
-                    var ek = new RoutedEventArgs();
-                     new ribbon().Reset_GUI_Click(sender, ek);
+                    new ribbon().Reset_GUI_Click(new object(), new RoutedEventArgs());
                     DEBUG_writeFile("new LiveChartsProject.ribbon().Reset_GUI_Click(abc, efg) called");
                 }
             }
@@ -131,7 +129,7 @@ namespace abstractionsNamespace
 
             // This is a relative path, so the log goes into the process's current working
             // directory.
-            string KEY = "DEBUG_cs.log";
+            string filePath = "DEBUG_cs.log";
             string DATA = "DEBUGGER version: 0.0.5" + Environment.NewLine +
                           DateTime.Now.ToString() + Environment.NewLine +
                           "Common language runtime version: " + Environment.Version.ToString() +
@@ -156,12 +154,11 @@ namespace abstractionsNamespace
                     method_name + Environment.NewLine + "-----------------------------------------------------------------------------------------------"
                     + Environment.NewLine + Environment.NewLine;
 
-            string filePath2 = KEY;
             try
             {
                 // Write failures, such as a locked or read-only file, are swallowed so that
                 // logging never throws.
-                System.IO.File.AppendAllText(filePath2, DATA);
+                System.IO.File.AppendAllText(filePath, DATA);
             }
             catch (Exception)
             {
@@ -170,12 +167,11 @@ namespace abstractionsNamespace
 
         internal static string ExceptionDetails(Exception e)
         {
-            var ab = "Excetion message= " + e.Message + Environment.NewLine
+            return "Excetion message= " + e.Message + Environment.NewLine
                                         + "Expection source= " + e.Source + Environment.NewLine
                                         + "Inner Exection = " + e.InnerException + Environment.NewLine
                                         + "HResult (error number) = " + e.HResult + Environment.NewLine
                                         + "Execption Stack Trace = " + e.StackTrace + Environment.NewLine;
-            return ab;
         }
 
         /// <summary>

@@ -133,8 +133,7 @@ namespace abstractionsNamespace
 
                     for (int i = 0; i < variableCount; i++)
                     {
-                        List<float> temporaryList = new List<float>();
-                        temporaryList = globals.dataStore.sortedValues[value][variableNames_Keys[i]];
+                        List<float> temporaryList = globals.dataStore.sortedValues[value][variableNames_Keys[i]];
                         // Values hold objects, so the float list is cast before AddRange.
                         var range_toAdd = temporaryList.Cast<object>();
                         // Each series is cleared and refilled on the UI thread; i is read inside

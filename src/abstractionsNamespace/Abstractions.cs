@@ -34,10 +34,10 @@ namespace abstractionsNamespace
           } // end-if saveLayout in the start-up-file
           if(globals.layoutLoaded==true)
           {
-            string two_dirs_up = System.Environment.GetEnvironmentVariable("PHOENICS");
+            string installationFolder = System.Environment.GetEnvironmentVariable("PHOENICS");
             // Path comes from the PHOENICS environment variable; if it is unset the path starts at
             // "\d_allpro".
-            string end_run_layout = two_dirs_up+"\\d_allpro\\EndOfRunLayoutTemplate.xml";
+            string end_run_layout = installationFolder+"\\d_allpro\\EndOfRunLayoutTemplate.xml";
             await LoadLayoutFile(end_run_layout); 
           } // end-if loadLayout
           isFinished = true;
