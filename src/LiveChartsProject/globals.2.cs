@@ -45,7 +45,7 @@ namespace LiveChartsProject
             public List<string> Variable;
             public int NumberOfVariables;
             public List<float> NetSource;
-            public int sweeepAtLastistepChange;
+            public int sweepAtLastistepChange;
             public int lsweep, lstep;
             public string workingDir;
             
@@ -92,7 +92,7 @@ namespace LiveChartsProject
                         // dataStore is a static field, so this assignment lands on the shared
                         // instance only when the property is set through globals.dataStore
                         // directly.
-                        this.sweeepAtLastistepChange = globals.getCurrentSweep();
+                        this.sweepAtLastistepChange = globals.getCurrentSweep();
                     }
                 }
             }

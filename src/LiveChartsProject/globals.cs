@@ -77,7 +77,7 @@ namespace LiveChartsProject {
             public List<string> Variable; // store variable names as string list
             public int NumberOfVariables;
             public List<float> NetSource;
-            public int sweeepAtLastistepChange;
+            public int sweepAtLastistepChange;
             public int lsweep;
             public int lstep;
             public string workingDir;
@@ -113,7 +113,7 @@ namespace LiveChartsProject {
                         istepChange_event?.Invoke();
                         istep_backingStore = value;
                         // The sweep count before this sweep's values are appended.
-                        sweeepAtLastistepChange = getCurrentSweep();
+                        sweepAtLastistepChange = getCurrentSweep();
                     }
                 }
             }

@@ -87,7 +87,7 @@ namespace LiveChartsProject
         }
 
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void screenShotButton_Click(object sender, RoutedEventArgs e)
         {
             // Argument 0 asks for a single interactive capture rather than one per frame.
             Abstractions.screenShotAll(0);//0 for interactive, 1 for every fps

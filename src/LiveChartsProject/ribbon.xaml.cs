@@ -107,7 +107,7 @@ namespace LiveChartsProject
             cs_to_cpp_wrapper.callBackFunction(7);
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void screenShotButton_Click(object sender, RoutedEventArgs e)
         {
             Abstractions.screenShotAll(0);
         }

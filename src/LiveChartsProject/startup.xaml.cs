@@ -23,14 +23,14 @@ namespace LiveChartsProject {
         /// Box contents as of the last ordinary line. A "% done" line is shown after this snapshot
         /// but never added to it.
         /// </summary>
-        private static string textRange { get; set; }
-        static public int addText(char[] STUPTEXT, int lineLength) {
+        private static string textBeforeProgressLine { get; set; }
+        static public int addText(char[] inputText, int lineLength) {
 
             if ((object)globals.startupTEXT_Instance == null) { return 1; } // kills this function if the control hasn't been initialized. 
-            var STRT = globals.startupTEXT_Instance;
+            var startupInstance = globals.startupTEXT_Instance;
 
 
-            var inputToString = new string(STUPTEXT);
+            var inputToString = new string(inputText);
 
             // The directory comes from the process, not from the text of the line.
             if (inputToString.Contains("Working directory:")) {
@@ -42,24 +42,24 @@ namespace LiveChartsProject {
             // snapshot plus this line. Repeated percentages therefore overwrite each other instead
             // of piling up.
             if (inputToString.Contains("% done")) {
-                STRT.Dispatcher.Invoke(() => {
+                startupInstance.Dispatcher.Invoke(() => {
                     
-                    STRT.startupText_richTextBox.Document.Blocks.Clear();
+                    startupInstance.startupText_richTextBox.Document.Blocks.Clear();
 
-                   STRT.startupText_richTextBox.AppendText(textRange);
-                   STRT.startupText_richTextBox.AppendText(inputToString.Trim());
-                   STRT.startupText_richTextBox.ScrollToEnd();
+                   startupInstance.startupText_richTextBox.AppendText(textBeforeProgressLine);
+                   startupInstance.startupText_richTextBox.AppendText(inputToString.Trim());
+                   startupInstance.startupText_richTextBox.ScrollToEnd();
                 });
             }
             else {
-                STRT.Dispatcher.Invoke(() => {
-                    STRT.startupText_richTextBox.AppendText(inputToString.Trim());
-                STRT.startupText_richTextBox.AppendText("\n");
-                STRT.startupText_richTextBox.ScrollToEnd();
+                startupInstance.Dispatcher.Invoke(() => {
+                    startupInstance.startupText_richTextBox.AppendText(inputToString.Trim());
+                startupInstance.startupText_richTextBox.AppendText("\n");
+                startupInstance.startupText_richTextBox.ScrollToEnd();
 
                     // The snapshot is refreshed only after ordinary lines.
-                    TextRange text = new TextRange(STRT.startupText_richTextBox.Document.ContentStart, STRT.startupText_richTextBox.Document.ContentEnd);
-                    textRange = text.Text;
+                    TextRange text = new TextRange(startupInstance.startupText_richTextBox.Document.ContentStart, startupInstance.startupText_richTextBox.Document.ContentEnd);
+                    textBeforeProgressLine = text.Text;
                 });
             }
 

@@ -13,21 +13,21 @@ namespace LiveChartsProject
             globals.SET_startupTEXT_Instance(this);
         }
 
-        static string textRange { get; set; }
+        static string textBeforeProgressLine { get; set; }
         /// <summary>
         /// Returns 1 when the control is not yet registered, so early log lines are dropped rather
         /// than queued; 0 otherwise.
         /// </summary>
-        public static int addText(char[] STUPTEXT, int lineLength)
+        public static int addText(char[] inputText, int lineLength)
         {
             if (globals.startupTEXT_Instance == null) {
                 return 1; // execution should come here if DEBUG option is on, but the main window is still starting up
             }
 
-            startupTEXT STRT = globals.startupTEXT_Instance;
+            startupTEXT startupInstance = globals.startupTEXT_Instance;
 
 
-            string inputToString = new string(STUPTEXT);
+            string inputToString = new string(inputText);
 
             if (inputToString.Contains("Working directory:"))
             {
@@ -45,23 +45,23 @@ namespace LiveChartsProject
             // saved after the last ordinary line, then the new line is appended and ended, so the
             // next ordinary line starts on its own line.
             if (inputToString.Contains("% done")) {
-                STRT.Dispatcher.Invoke(new System.Action(() => {
-                    STRT.startupText_richTextBox.Document.Blocks.Clear();
-                    STRT.startupText_richTextBox.AppendText(textRange);
-                    STRT.startupText_richTextBox.AppendText(inputToString.Trim());
-                    STRT.startupText_richTextBox.AppendText("\n");
-                    STRT.startupText_richTextBox.ScrollToEnd();
+                startupInstance.Dispatcher.Invoke(new System.Action(() => {
+                    startupInstance.startupText_richTextBox.Document.Blocks.Clear();
+                    startupInstance.startupText_richTextBox.AppendText(textBeforeProgressLine);
+                    startupInstance.startupText_richTextBox.AppendText(inputToString.Trim());
+                    startupInstance.startupText_richTextBox.AppendText("\n");
+                    startupInstance.startupText_richTextBox.ScrollToEnd();
                 }));
                 
             } else {
-                STRT.Dispatcher.Invoke(new System.Action(() => {
-                    STRT.startupText_richTextBox.AppendText(inputToString.Trim());
-                    STRT.startupText_richTextBox.AppendText("\n");
-                    STRT.startupText_richTextBox.ScrollToEnd();
+                startupInstance.Dispatcher.Invoke(new System.Action(() => {
+                    startupInstance.startupText_richTextBox.AppendText(inputToString.Trim());
+                    startupInstance.startupText_richTextBox.AppendText("\n");
+                    startupInstance.startupText_richTextBox.ScrollToEnd();
 
                     // Snapshot of the full text so the next progress line can restore it.
-                    TextRange tr = new TextRange(STRT.startupText_richTextBox.Document.ContentStart, STRT.startupText_richTextBox.Document.ContentEnd);
-                    textRange = tr.Text;
+                    TextRange tr = new TextRange(startupInstance.startupText_richTextBox.Document.ContentStart, startupInstance.startupText_richTextBox.Document.ContentEnd);
+                    textBeforeProgressLine = tr.Text;
                 }));
             }
 

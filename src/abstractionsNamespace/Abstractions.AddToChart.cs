@@ -43,8 +43,8 @@ namespace abstractionsNamespace
                         // readings 40 to 49 are appended.
                         if (LiveChartsProject.globals.dataStore.istep > 1)
                         {
-                            diff -= LiveChartsProject.globals.dataStore.sweeepAtLastistepChange;
-                            chartLen += LiveChartsProject.globals.dataStore.sweeepAtLastistepChange;
+                            diff -= LiveChartsProject.globals.dataStore.sweepAtLastistepChange;
+                            chartLen += LiveChartsProject.globals.dataStore.sweepAtLastistepChange;
                         }
 
                         var range = new System.Collections.Generic.List<float>(); //List general types

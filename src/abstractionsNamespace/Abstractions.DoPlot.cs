@@ -19,7 +19,7 @@ namespace abstractionsNamespace
         /// Async void gives callers no task to await, so every failure must be caught inside this
         /// method.
         /// </summary>
-        private static async void doPlot2(dynamic thisPointer, String VALUE, SeriesCollection seriesCollection)
+        private static async void doPlot(dynamic thisPointer, String VALUE, SeriesCollection seriesCollection)
         {
             try
             {

@@ -20,7 +20,7 @@ namespace abstractionsNamespace
             {
 
                 //do stuff to update chart: append the readings each series still lacks, then the axis
-                doPlot2(thisPointer, VALUE, seriesCollection);
+                doPlot(thisPointer, VALUE, seriesCollection);
             }
 
         internal static void addLogChart(dynamic thisPointer, SeriesCollection seriesCollection, LogarithmicAxis logYAxis)
@@ -97,7 +97,7 @@ namespace abstractionsNamespace
                 globals.sleep(); //time to update values
 
                 //variables
-                int iSleep = 6;
+                int istepChange_updates = 6;
 
                 //Update visualization from modifications - two steps, first inputs from visualization ---> let main execution know/apply it 
                 globals.istepChange_event -= Globals_istepChange_event; // subscribed once, however many passes
@@ -108,13 +108,13 @@ namespace abstractionsNamespace
                 if (istepChange_boolean && !earthIsPaused)
                 {
                     updateChartOnTimeStepChange(seriesCollection);
-                    badIdea_counter++;
+                    istepChange_counter++;
                 }
 
                 //clears boolean after a number of updates following a time step change
-                if (badIdea_counter == iSleep)
+                if (istepChange_counter == istepChange_updates)
                 {
-                    badIdea_counter = 0;
+                    istepChange_counter = 0;
                     istepChange_boolean = false;
                 }
 

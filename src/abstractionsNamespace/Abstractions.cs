@@ -63,7 +63,7 @@ namespace abstractionsNamespace
     internal static bool earthIsPaused = false;
     internal static bool istepChange_boolean = false;
     public static int warningMessageCounter = 0;
-    private static int badIdea_counter = 0;
+    private static int istepChange_counter = 0;
     internal static string lastClickedLine = "";
     internal static bool dataClickOnly = false;
     private static bool earthFileDump = false;
