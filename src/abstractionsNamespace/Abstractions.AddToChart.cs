@@ -5,9 +5,6 @@ using System.Windows.Controls;
 
 namespace abstractionsNamespace
 {
-    /// <summary>
-    /// Interaction logic for abstractions.xaml
-    /// </summary>
     public partial class Abstractions : UserControl
     {
         /// <summary>

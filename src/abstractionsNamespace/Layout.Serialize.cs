@@ -31,26 +31,26 @@ namespace abstractionsNamespace
                     // save time, not at construction.
                     avalonDockLayout = new XmlLayoutSerializer(globals.dockingManager_instance.Charts);
 
-                    foreach (dynamic i in Window1.plotInstanceList)
+                    foreach (dynamic plotInstance in Window1.plotInstanceList)
 
                     {
 
                         Abstractions.Layout.Plots plots_temp = new Abstractions.Layout.Plots();
                         int rowDefIndex = 0;
 
-                        plots_temp.plotChart_Name = i.Name;
+                        plots_temp.plotChart_Name = plotInstance.Name;
 
                         // Row heights are written as text with their unit ("Auto", "0.5*", "25"),
                         // so loading gives back the same rows.
-                        while (rowDefIndex < i.gridToUpdate.RowDefinitions.Count)
+                        while (rowDefIndex < plotInstance.gridToUpdate.RowDefinitions.Count)
                         {
-                            plots_temp.rowDefinitions_height.Add(new GridLengthConverter().ConvertToInvariantString(i.gridToUpdate.RowDefinitions[rowDefIndex].Height));
+                            plots_temp.rowDefinitions_height.Add(new GridLengthConverter().ConvertToInvariantString(plotInstance.gridToUpdate.RowDefinitions[rowDefIndex].Height));
                             rowDefIndex++;
                         }
 
-                        plots_temp.gridSplitter_Visibility = i.gridSplitter.Visibility;
-                        plots_temp.gridSplitter_IsEnabled = i.gridSplitter.IsEnabled;
-                        plots_temp.pinRotationAngle = i.pinRotationAngle.Angle;
+                        plots_temp.gridSplitter_Visibility = plotInstance.gridSplitter.Visibility;
+                        plots_temp.gridSplitter_IsEnabled = plotInstance.gridSplitter.IsEnabled;
+                        plots_temp.pinRotationAngle = plotInstance.pinRotationAngle.Angle;
 
 
 
@@ -196,9 +196,9 @@ namespace abstractionsNamespace
                 StringReader stringReader = new StringReader(windowLayout_Xml_string);
 
                 XmlSerializer serializer2 = new XmlSerializer(typeof(Window_layoutClass));
-                Window_layoutClass plots_from_layout_file = (Window_layoutClass)serializer2.Deserialize(stringReader);
+                Window_layoutClass window_layout_from_file = (Window_layoutClass)serializer2.Deserialize(stringReader);
 
-                return plots_from_layout_file;
+                return window_layout_from_file;
             }
 
             internal async Task<bool> Is_LoadLayoutOnStartUp_True(string filePath)
