@@ -186,9 +186,9 @@ namespace LiveChartsProject {
             // Each name is a fixed 4-char block; a leftover partial block is ignored. For example,
             // 10 chars give 2 names. Names are trimmed, so two names that trim to the same text
             // make the Add below throw.
-            int N = 4;//  We're parsing a huge list of 4-letter Fortran variable names. So multiples of 4 only. 
-            for (int i = 0; i < varName.Length / N; i++) {
-                string loc = varName[N * i].ToString() + varName[(N * i) + 1].ToString() + varName[(N * i) + 2].ToString() + varName[(N * i) + 3].ToString();
+            int nameLength = 4;//  We're parsing a huge list of 4-letter Fortran variable names. So multiples of 4 only. 
+            for (int i = 0; i < varName.Length / nameLength; i++) {
+                string loc = varName[nameLength * i].ToString() + varName[(nameLength * i) + 1].ToString() + varName[(nameLength * i) + 2].ToString() + varName[(nameLength * i) + 3].ToString();
                 dataStore.Variable.Add(loc.Trim()); // add the C# array of 4-letter substrings to a list of strings 
 
             }
